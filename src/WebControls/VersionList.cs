@@ -243,6 +243,12 @@ namespace Telerik.Versioning.WebControls
         /// </summary>
         protected override void CreateChildControls()
         {
+            // Mono's Page keeps a removed grid in its list of controls with control state, where
+            // the old grid's data keys would be saved in place of the new grid's.
+            if (this.container != null && this.Page != null)
+            {
+                this.Page.UnregisterRequiresControlState(this.container.Grid);
+            }
             this.Controls.Clear();
 
             // Without an item there is nothing to list, so no grid, data source or preview window
@@ -302,6 +308,7 @@ namespace Telerik.Versioning.WebControls
             // Without this handler ObjectDataSource would create a fresh VersionManager with the
             // default provider and a separate count.
             dataSource.ObjectCreating += new ObjectDataSourceObjectEventHandler(dataSource_ObjectCreating);
+            dataSource.Selecting += new ObjectDataSourceSelectingEventHandler(dataSource_Selecting);
 
             this.container.Controls.Add(dataSource);
 
@@ -534,8 +541,9 @@ namespace Telerik.Versioning.WebControls
                     {
                         Control control = ControlHelper.GetControl(e.Row.Cells[index], typeof(IButtonControl));
 
-                        // The first row on each page has its rollback button hidden.
-                        if (control != null && e.Row.RowIndex == 0)
+                        // The first row of the first page is the current version, so its
+                        // rollback button is hidden.
+                        if (control != null && e.Row.RowIndex == 0 && this.container.Grid.PageIndex == 0)
                         {
                             control.Visible = false;
                         }
@@ -574,6 +582,18 @@ namespace Telerik.Versioning.WebControls
             // Supplies this control's manager, so the select and count calls share one instance
             // and its provider.
             e.ObjectInstance = this.manager;
+        }
+
+        /// <summary>
+        /// Hands the select and count methods this control's item ID and culture as such; Mono's
+        /// ObjectDataSource passes the string select parameters on unconverted.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void dataSource_Selecting(object sender, ObjectDataSourceSelectingEventArgs e)
+        {
+            e.InputParameters["id"] = this.itemId;
+            e.InputParameters["culture"] = this.Culture;
         }
 
        

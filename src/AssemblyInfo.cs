@@ -1,0 +1,3 @@
+using System.Web.UI;
+
+[assembly: WebResource("Telerik.Versioning.Resources.versioning.js", "text/javascript")]
