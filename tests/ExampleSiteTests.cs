@@ -41,6 +41,11 @@ namespace Telerik.Versioning.Tests
                 {
                     Thread.Sleep(1000);
                 }
+                catch
+                {
+                    this.Dispose();
+                    throw;
+                }
             }
         }
 
