@@ -281,8 +281,8 @@ namespace Telerik.Versioning.WebControls
             // The names and values of the parameters that will be passed to the above method.
 
             dataSource.SelectParameters.Add("id", this.itemId.ToString());
-            // Passed as the culture name; ObjectDataSource converts it back to a CultureInfo for
-            // GetItems.
+            // Passed as the culture name; dataSource_Selecting hands GetItems the CultureInfo
+            // itself, as Mono's ObjectDataSource doesn't convert it back.
             dataSource.SelectParameters.Add("culture", this.Culture.Name);
            
             // These names must match the parameters of VersionManager.GetItems(id, culture, from,
