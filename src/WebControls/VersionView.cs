@@ -105,17 +105,17 @@ namespace Telerik.Versioning.WebControls
                 
                 HttpRequest request = this.Page.Request;
                 
-                string id = request["sfvrsid"];
-                if (!string.IsNullOrEmpty(id))
-                    this.itemId = new Guid(id);
+                string value = request["sfvrsid"];
+                if (!string.IsNullOrEmpty(value))
+                    this.itemId = new Guid(value);
 
-                id = request["sfvrsver"];
-                if (!string.IsNullOrEmpty(id))
-                    this.version = int.Parse(id);
+                value = request["sfvrsver"];
+                if (!string.IsNullOrEmpty(value))
+                    this.version = int.Parse(value);
 
-                id = request["sfvrscult"];
-                if (id != null)
-                    this.culture = CultureInfo.GetCultureInfo(id);
+                value = request["sfvrscult"];
+                if (value != null)
+                    this.culture = CultureInfo.GetCultureInfo(value);
             }
         }
 
