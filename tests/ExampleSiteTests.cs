@@ -156,6 +156,9 @@ namespace Telerik.Versioning.Tests
             Assert.Contains("<a href=\"/Default.aspx\">home</a>", this.Preview("&sfvrsver=" + (first + 1)));
             Assert.DoesNotContain("<li>", this.Preview("&sfvrsver=" + (first + 100)));
             Assert.DoesNotContain("<li>", this.Preview(""));
+            Assert.DoesNotContain("<li>", this.Preview("&sfvrsver=" + first + "x"));
+            Assert.DoesNotContain("<li>", this.Preview("xx-bogus&sfvrsver=" + first));
+            Assert.DoesNotContain("<li>", this.site.Get("Preview.aspx?sfvrsid=" + ExampleSite.ItemId + "x&sfvrsver=" + first));
         }
     }
 }

@@ -105,17 +105,27 @@ namespace Telerik.Versioning.WebControls
                 
                 HttpRequest request = this.Page.Request;
                 
+                // A malformed value leaves the item ID or the version empty, so nothing is shown.
                 string value = request["sfvrsid"];
                 if (!string.IsNullOrEmpty(value))
-                    this.itemId = new Guid(value);
+                    Guid.TryParse(value, out this.itemId);
 
                 value = request["sfvrsver"];
                 if (!string.IsNullOrEmpty(value))
-                    this.version = int.Parse(value);
+                    int.TryParse(value, out this.version);
 
                 value = request["sfvrscult"];
                 if (value != null)
-                    this.culture = CultureInfo.GetCultureInfo(value);
+                {
+                    try
+                    {
+                        this.culture = CultureInfo.GetCultureInfo(value);
+                    }
+                    catch (CultureNotFoundException)
+                    {
+                        this.version = 0;
+                    }
+                }
             }
         }
 
