@@ -69,7 +69,8 @@ namespace Telerik.Versioning.Tests
             }
             using (WebClient client = new WebClient())
             {
-                return Encoding.UTF8.GetString(client.UploadValues(this.address + "Default.aspx", form));
+                string action = Regex.Match(page, "<form [^>]*action=\"([^\"]+)\"").Groups[1].Value;
+                return Encoding.UTF8.GetString(client.UploadValues(this.address + action, form));
             }
         }
 
@@ -131,6 +132,12 @@ namespace Telerik.Versioning.Tests
             Assert.Contains("Version " + old + " was restored.", page);
             Assert.Equal(old + 2, Versions(page)[0]);
             Assert.Contains("old <i>text</i>", this.Preview("&sfvrsver=" + (old + 2)));
+
+            // Only the current version, first on the first page, can't be rolled back.
+            page = this.site.Get("Paged.aspx");
+            Assert.DoesNotContain("Delete$0", page);
+            page = this.site.Post(page, new NameValueCollection { { "__EVENTTARGET", "Versions$ctl00$Grid" }, { "__EVENTARGUMENT", "Page$2" } });
+            Assert.Contains("Delete$0", page);
         }
 
         [Fact]
